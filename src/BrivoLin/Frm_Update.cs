@@ -64,7 +64,10 @@ namespace BrivoLin
             process.Visible = false;
             process.Value = 100;
             DeleteFolder(Application.StartupPath + "\\temp");
-            MessageBox.Show("恭喜您，软件更新成功", "更新成功", MessageBoxButtons.OK, MessageBoxIcon.Information);
+            if (e.Error != null)
+                MessageBox.Show("软件更新失败！服务器断开或者网络连接失败，请稍后再试！", "更新提示", MessageBoxButtons.OK, MessageBoxIcon.Information);
+            else
+                MessageBox.Show("恭喜您，软件更新成功", "更新成功", MessageBoxButtons.OK, MessageBoxIcon.Information);
             btn_Update.Enabled = true;
             btn_Update.Text = "开始升级";
             System.Diagnostics.Process.Start(Application.StartupPath + "\\AutoBeautyShops.exe");
@@ -76,9 +79,12 @@ namespace BrivoLin
             #region 升级操作
 
             //进度条开始
-            process.Visible = true;
-            btn_Update.Text = "正在升级..";
-            btn_Update.Enabled = false;
+            this.Invoke(new MethodInvoker(delegate
+            {
+                process.Visible = true;
+                btn_Update.Text = "正在升级..";
+                btn_Update.Enabled = false;
+            }));
 
             //将服务器的升级列表文件放入数组
             string[] updateDir = GetTagText("<Dir>", updateList).Split('#');
@@ -90,7 +96,7 @@ namespace BrivoLin
             string serverPath = GetTagText("<ServerPath>", updateList).Trim();
 
             //更新主界面进度条
-            process.Value = 10;
+            this.Invoke(new MethodInvoker(delegate { process.Value = 10; }));
 
             //把更新文件拷贝到临时文件夹
             WebClient Down = new WebClient();
@@ -100,7 +106,7 @@ namespace BrivoLin
                 {
                     if (!Directory.Exists(Application.StartupPath + "\\temp\\" + s.Trim()))
                     {
-                        textBox1.Text += "更新目录：" + s;
+                        this.Invoke(new MethodInvoker(delegate { textBox1.Text += "更新目录：" + s; }));
                         Directory.CreateDirectory(Application.StartupPath + "\\temp\\" + s.Trim());
                     }
                 }
@@ -109,33 +115,33 @@ namespace BrivoLin
                 {
                     if (s.Trim() != "")
                     {
-                        textBox1.Text += "更新模板文件：" + s;
+                        this.Invoke(new MethodInvoker(delegate { textBox1.Text += "更新模板文件：" + s; }));
                         Down.DownloadFile(serverPath + s.Trim(), Application.StartupPath + "\\temp\\" + s.Trim().Replace('/', '\\'));
                     }
                 }
 
                 //更新主界面进度条
-                process.Value = 35;
+                this.Invoke(new MethodInvoker(delegate { process.Value = 35; }));
 
                 foreach (string s in configFile)
                 {
                     if (s.Trim() != "")
                     {
-                        textBox1.Text += "更新配置文件：" + s;
+                        this.Invoke(new MethodInvoker(delegate { textBox1.Text += "更新配置文件：" + s; }));
                         Down.DownloadFile(serverPath + s.Trim()+".txt", Application.StartupPath + "\\temp\\" + s.Trim().Replace('/', '\\').Replace(".txt", ""));
                     }
                 }
 
                 //更新主界面进度条
-                process.Value = 65;
+                this.Invoke(new MethodInvoker(delegate { process.Value = 65; }));
 
                 foreach (string s in dllFile)
                 {
                     if (s.Trim() != "")
                     {
-                        textBox1.Text += "更新程序文件：" + s;
+                        this.Invoke(new MethodInvoker(delegate { textBox1.Text += "更新程序文件：" + s; }));
                         Down.DownloadFile(serverPath + s.Trim()+".txt", Application.StartupPath + "\\temp\\" + s.Trim().Replace('/', '\\').Replace(".txt", ""));
-                        textBox1.ScrollToCaret();
+                        this.Invoke(new MethodInvoker(delegate { textBox1.ScrollToCaret(); }));
                     }
                 }
 
@@ -147,8 +153,11 @@ namespace BrivoLin
                 DeleteFolder(Application.StartupPath + "\\temp");
                 bw.RunWorkerCompleted -= new RunWorkerCompletedEventHandler(bw_RunWorkerCompleted);
                 MessageBox.Show("软件更新失败！服务器断开或者网络连接失败，请稍后再试！", "更新提示", MessageBoxButtons.OK, MessageBoxIcon.Information);
-                btn_Update.Enabled = true;
-                btn_Update.Text = "开始升级";
+                this.Invoke(new MethodInvoker(delegate
+                {
+                    btn_Update.Enabled = true;
+                    btn_Update.Text = "开始升级";
+                }));
                 System.Diagnostics.Process.Start(Application.StartupPath + "\\AutoBeautyShops.exe");
                 this.BtnExit_Click(sender, e);
             }
@@ -167,6 +176,7 @@ namespace BrivoLin
                 bw.RunWorkerCompleted += new RunWorkerCompletedEventHandler(bw_RunWorkerCompleted);
             }
             btn_Exit.Enabled = false;
+            btn_Update.Enabled = false;
 
 
 
@@ -220,6 +230,8 @@ namespace BrivoLin
         //删除文件夹
         private void DeleteFolder(string fileName)
         {
+            if (!System.IO.Directory.Exists(fileName))
+                return;
             // 遍历文件
             string[] fileList = System.IO.Directory.GetFileSystemEntries(fileName);
             foreach (string file in fileList)

@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.ComponentModel;
 using System.Diagnostics;
 using System.IO;
@@ -44,6 +45,18 @@ namespace Update.Tests
         static void Call(Frm_Update form, string name, params object[] args) =>
             typeof(Frm_Update).GetMethod(name, BindingFlags.NonPublic | BindingFlags.Instance).Invoke(form, args);
 
+        // The worker's step on a pool thread, as the BackgroundWorker runs it, while this thread handles the form's messages.
+        static Task DoWork(Frm_Update form)
+        {
+            var work = Task.Run(() => Call(form, "bw_DoWork", form, new DoWorkEventArgs(null)));
+            for (int i = 0; i < 6000 && !work.IsCompleted; i++)
+            {
+                Application.DoEvents();
+                Thread.Sleep(10);
+            }
+            return work;
+        }
+
         [Fact]
         public void LoadShowsTheUpdateDescription()
         {
@@ -61,13 +74,40 @@ namespace Update.Tests
             foreach (var (_, installed) in files)
                 if (File.Exists(Path.Combine(Application.StartupPath, installed)))
                     File.Delete(Path.Combine(Application.StartupPath, installed));
+            Control.CheckForIllegalCrossThreadCalls = true;   // the form's controls may be touched on its own thread only
             using (var form = new Frm_Update())
             {
                 form.Show();
-                Assert.True(Task.Run(() => Call(form, "bw_DoWork", form, new DoWorkEventArgs(null))).Wait(60000));
+                Assert.True(DoWork(form).Wait(0));
             }
             foreach (var (served, installed) in files)
                 Assert.Equal(File.ReadAllText(Path.Combine(UpdateServer.Stubs, "Update", "V5", served)), File.ReadAllText(Path.Combine(Application.StartupPath, installed)));
+        }
+
+        [Fact]
+        public void UpdateWithoutTheListSaysItFailed()
+        {
+            var captions = new List<string>();
+            var server = WebRequest.DefaultWebProxy;
+            WebRequest.DefaultWebProxy = new WebProxy("127.0.0.1", 1);   // no server there: the list can't be had
+            var loop = new Thread(() =>
+            {
+                var form = new Frm_Update();
+                var answer = new System.Windows.Forms.Timer { Interval = 100 };
+                answer.Tick += (s, e) =>
+                {
+                    foreach (Form box in Application.OpenForms)
+                        if (box != form) { captions.Add(box.Text); box.Close(); return; }
+                };
+                answer.Start();
+                form.Show();
+                Call(form, "bw_RunWorkerCompleted", form, new RunWorkerCompletedEventArgs(null, DoWork(form).Exception, false));
+            }) { IsBackground = true };
+            loop.SetApartmentState(ApartmentState.STA);
+            loop.Start();
+            Assert.True(loop.Join(30000));
+            WebRequest.DefaultWebProxy = server;
+            Assert.Equal(new[] { "", "更新提示" }, captions);
         }
 
         [Fact]
